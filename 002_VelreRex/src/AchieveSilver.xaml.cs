@@ -1,0 +1,48 @@
+using HashKeyGenerator;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace VelreRex
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class AchieveSilver : ContentPage
+	{
+        string slvr;
+        string leftrp;
+        string rightrp;
+        /// <summary>
+        /// Write-only; the value is stored in slvr and not read in this file.
+        /// </summary>
+        public string hasAchieveSilver
+        {
+            set
+            {
+                slvr = value;
+                
+            }
+        }
+        /// <summary>
+        /// Write-only; it stores the left RP value in leftrp.
+        /// </summary>
+        public string Left_RP
+        {
+            set
+            {
+                leftrp = value;
+                
+            }
+        }
+        public string Right_RP
+        {
+            set
+            {
+                rightrp = value;
+                
+            }
+        }
+        public AchieveSilver()
+		{
+			InitializeComponent();
+        }
+	}
+}
