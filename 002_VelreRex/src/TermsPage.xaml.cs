@@ -6,21 +6,21 @@ namespace VelreRex
 {
     public partial class TermsPage : TabbedPage
     {
-        SignupPage supObj;
+        SignupStepOne supObj;
         BrarevelMembership memberObj;
 
         public TermsPage(BrarevelMembership member)
         {
             InitializeComponent();
             memberObj = member;
-            termWeb.Source = Constant.TermsURL;
+            termWeb.Source = Constants.TermsURL;
         }
 
-        public TermsPage(SignupPage sup)
+        public TermsPage(SignupStepOne sup)
         {
             InitializeComponent();
             supObj = sup;
-            termWeb.Source = Constant.TermsURL;
+            termWeb.Source = Constants.TermsURL;
         }
 
         void btnDisagree(object sender, EventArgs e)
@@ -36,7 +36,7 @@ namespace VelreRex
             if (supObj == null)
             {
                 memberObj.isAgreed = true;
-                DatabaseService.ObjDbManager.UpdateMembership(memberObj);
+                AppData.UpdateMembership(memberObj);
             }
             else
             {

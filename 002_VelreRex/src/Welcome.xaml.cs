@@ -16,6 +16,7 @@ namespace VelreRex
     public Welcome ()
     {
       InitializeComponent ();
+      ToggleSwitch1 ();
     }
 
     void Home(object sender, EventArgs e)
@@ -58,7 +59,6 @@ namespace VelreRex
     public void ToggleSwitch(object sender, EventArgs e)
     {
 
-      // switch_state is only loaded by ToggleSwitch1, so that method must run before this one.
       if (this.switch_state == true)
       {
        
