@@ -3,6 +3,7 @@ using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using Models;
+using Newtonsoft.Json;
 
 namespace VelreRex.WebServices
 {
@@ -33,8 +34,10 @@ namespace VelreRex.WebServices
 
   public static class NotificationsService
   {
-    public static Task Register (UserInfo user) => WebServicesHelper.SetWebServicesAsync (Constants.REQUEST_REGISTER_NOTIFICATION, "{\"Uid\":\"" + user.Guid + "\"}");
+    public static Task Register (UserInfo user) => Send (Constants.REQUEST_REGISTER_NOTIFICATION, user);
 
-    public static Task DeRegister (UserInfo user) => WebServicesHelper.SetWebServicesAsync (Constants.REQUEST_DEREGISTER_NOTIFICATION, "{\"Uid\":\"" + user.Guid + "\"}");
+    public static Task DeRegister (UserInfo user) => Send (Constants.REQUEST_DEREGISTER_NOTIFICATION, user);
+
+    static Task Send (string request, UserInfo user) => WebServicesHelper.SetWebServicesAsync (request, JsonConvert.SerializeObject (new { Uid = user.Guid }));
   }
 }
