@@ -63,6 +63,30 @@ public class AppTests
   }
 
   [Fact]
+  public void MarketingPageWaitsBeforeAskingAgainAfterAnError ()
+  {
+    Constants.BaseURL = "http://localhost:" + port++ + "/";
+    var listener = new HttpListener ();
+    listener.Prefixes.Add (Constants.BaseURL);
+    listener.Start ();
+    int requests = 0;
+    Task.Run (async () =>
+    {
+      while (true)
+      {
+        var context = await listener.GetContextAsync ();
+        Interlocked.Increment (ref requests);
+        context.Response.StatusCode = 500;
+        using (var writer = new StreamWriter (context.Response.OutputStream))
+          writer.Write ("{\"Error\":{\"Code\":\"SERVER_ERROR\",\"Message\":\"\"}}");
+      }
+    });
+    Start ();
+    Thread.Sleep (1000);
+    Assert.Equal (1, requests);
+  }
+
+  [Fact]
   public async Task LoggedOutMarketingPageClosesTheLoginPagesOnCancel ()
   {
     var app = Start ();

@@ -20,7 +20,7 @@ public class KeyGeneratorTests
         var p = new KeyGenerator { Query = "?a=b=c&x+y=1+2&flag&" }.Properties;
         Assert.Equal(new string[] { "a", "x y", "flag", null }, p.AllKeys);
         Assert.Equal("b=c", p["a"]);
-        Assert.Equal("1+2", p["x y"]);
+        Assert.Equal("1 2", p["x y"]);
         Assert.Null(p["flag"]);
         Assert.Equal("", p[null]);
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -82,8 +83,8 @@ namespace HashKeyGenerator {
                         name = s.Substring(start, equalsIndex - start);
                         value = s.Substring(equalsIndex + 1, index - equalsIndex - 1);
                     }
-                    // Only the name has '+' turned into a space.
-                    collection.Add(name.Replace("+", " "), value);
+                    // The name and the value are URL-decoded with the given encoding.
+                    collection.Add(UrlDecode(name, encoding), UrlDecode(value, encoding));
                     // A trailing '&' adds one more entry with a null name and an empty value, so
                     // "a=1&" yields two entries.
                     if (index == length - 1 && s[index] == '&') {
@@ -93,6 +94,13 @@ namespace HashKeyGenerator {
                 }
                 return collection;
             }
+        }
+        private static string UrlDecode(string s, Encoding encoding) {
+            if (s == null) {
+                return null;
+            }
+            var bytes = encoding.GetBytes(s);
+            return encoding.GetString(WebUtility.UrlDecodeToBytes(bytes, 0, bytes.Length));
         }
     }
 }

@@ -39,7 +39,7 @@ namespace VelreRex
       if (response.StatusCode == HttpStatusCode.OK)
         return new ResponseStatus { status = Status.Completed };
       var error = JsonConvert.DeserializeObject<ResponseErrorDataActivateAccount> (await response.Content.ReadAsStringAsync ());
-      return new ResponseStatus { status = Status.Failed, message = error.Error.Message };
+      return new ResponseStatus { status = Status.Failed, message = error?.Error?.Message };
     }
   }
 }

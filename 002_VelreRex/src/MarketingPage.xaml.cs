@@ -165,13 +165,14 @@ namespace VelreRex
        {
          String json = response.Content.ReadAsStringAsync().Result;
          ResponseErrorDataActivateAccount errorActivating = JsonConvert.DeserializeObject<ResponseErrorDataActivateAccount>(json);
-         // Only INVALID_USER_STATUS ends the retries; any other error code starts the request
-         // again.
-         if (errorActivating.Error.Code == "INVALID_USER_STATUS")
+         // Only INVALID_USER_STATUS ends the retries; any other error starts the request again
+         // after five seconds.
+         if (errorActivating?.Error?.Code == "INVALID_USER_STATUS")
          {
          }
          else
          {
+           await Task.Delay(5000);
            GetWebserviceResponse();
          }
        }
