@@ -90,10 +90,10 @@ namespace VelreRex
         // The filtered list is rebuilt from res.Contacts instead of removing one item, so it stays
         // equal to the Status "3" subset.
         contacts.Clear ();
-        foreach (UserContacts contact1 in res.Contacts.ToList ())
+        foreach (UserContacts remainingContact in res.Contacts.ToList ())
         {
-          if (contact1.Status == "3")
-            contacts.Add (contact1);
+          if (remainingContact.Status == "3")
+            contacts.Add (remainingContact);
         }
 
         // Tells subscribers of "update" that the contact set has changed.
@@ -121,12 +121,12 @@ namespace VelreRex
       
       if (result == buttons [0])
       {
-        Resend ((Button) sender, e);
+        Resend (sender, e);
       }
       else if (result == buttons [1])
       
       {
-        Delete ((Button) sender, e);
+        Delete (sender, e);
       }
     }
 

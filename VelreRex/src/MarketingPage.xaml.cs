@@ -80,18 +80,18 @@ namespace VelreRex
     /// </summary>
     void FillMarketingData()
     {
-      foreach (var object_ in ((App) App.Current).MarketingData.Items)
+      foreach (var item in ((App) App.Current).MarketingData.Items)
       {
-        if (object_.Lang == "en")
+        if (item.Lang == "en")
         {
-          lbl_else.Text = object_.Title;
+          lbl_else.Text = item.Title;
           stck_else.IsVisible = true;
           stck_ru.IsVisible = false;
           stck_vi.IsVisible = false;
         }
-        else if (object_.Lang == "ru")
+        else if (item.Lang == "ru")
         {
-          lbl_ru.Text = object_.Title;
+          lbl_ru.Text = item.Title;
           stck_else.IsVisible = false;
           stck_ru.IsVisible = true;
           stck_vi.IsVisible = false;
@@ -106,8 +106,7 @@ namespace VelreRex
     }
 
     /// <summary>
-    /// Reports the title of the visible child page, so every child must be a ContentPage or the
-    /// cast throws.
+    /// Reports the title of the visible child page.
     /// </summary>
     protected override void OnCurrentPageChanged()
     {
@@ -119,9 +118,7 @@ namespace VelreRex
       {
         if (Children[i] == CurrentPage)
         {
-          ContentPage currentPage = (ContentPage)Children[i];
-
-          analytics.trackScreen(currentPage.Title);
+          analytics.trackScreen(Children[i].Title);
         }
       }
     }
@@ -138,7 +135,7 @@ namespace VelreRex
 
     protected void GetWebserviceResponse()
     {
-      Task t = Task.Run(async () =>
+      Task.Run(async () =>
      {
        // userInfo is never assigned here, so the request is sent with an empty Uid.
        String Uid = userInfo == null ? "" : userInfo.Guid;
@@ -154,8 +151,7 @@ namespace VelreRex
        // pool thread.
        if (response.StatusCode == HttpStatusCode.OK)
        {
-         MarketingData temp = JsonConvert.DeserializeObject<MarketingData>(response.Content.ReadAsStringAsync().Result);
-         ((App)App.Current).MarketingData = temp;
+         ((App)App.Current).MarketingData = JsonConvert.DeserializeObject<MarketingData>(response.Content.ReadAsStringAsync().Result);
          Device.BeginInvokeOnMainThread(() =>
          {
            FillMarketingData();

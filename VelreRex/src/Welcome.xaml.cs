@@ -16,7 +16,7 @@ namespace VelreRex
     public Welcome ()
     {
       InitializeComponent ();
-      ToggleSwitch1 ();
+      LoadSwitchState ();
     }
 
     void Home(object sender, EventArgs e)
@@ -37,7 +37,7 @@ namespace VelreRex
     /// Reads the stored notification setting and the user, so ToggleSwitch has state and a user to
     /// act on.
     /// </summary>
-    public void ToggleSwitch1()
+    public void LoadSwitchState()
     {
       from = Settings.From;
       user = AppData.GetUser ();
